@@ -170,7 +170,8 @@ namespace Linear.IO
         /// <returns>A string of the data.</returns>
         public string ReadString()
         {
-            return port.ReadExisting();
+            // Under Mono, ReadExisting waits out the read timeout and throws when nothing has arrived.
+            return port.BytesToRead > 0 ? port.ReadExisting() : "";
         }
 
         /// <summary>
@@ -244,7 +245,7 @@ namespace Linear.IO
             int shift = 8 * (regAddressSizeInBytes - 1);
             for (int i = 0; i < regAddressSizeInBytes; ++i)
             {
-                buffer.AppendFormat("S{0:X2}", regAddress >> shift);            
+                buffer.AppendFormat("S{0:X2}", (regAddress >> shift) & 0xFF);
                 shift -= 8;
             }
 
@@ -414,7 +415,7 @@ namespace Linear.IO
             int shift = 8 * (regAddressSizeInBytes - 1);
             for (int i = 0; i < regAddressSizeInBytes; ++i)
             {
-                buffer.AppendFormat("S{0:X2}", regAddress >> (shift));            
+                buffer.AppendFormat("S{0:X2}", (regAddress >> shift) & 0xFF);
                 shift -= 8;
             }
 
