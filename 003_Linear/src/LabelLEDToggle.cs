@@ -83,7 +83,7 @@ namespace Linear
 			this.led.FlatAppearance.MouseDownBackColor = System.Drawing.Color.Transparent;
 			this.led.FlatAppearance.MouseOverBackColor = System.Drawing.Color.Transparent;
 			this.led.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-			this.led.IncrementColorValue = true;
+			this.led.IncrementColorValue = false;
 			this.led.Location = new System.Drawing.Point(0, 0);
 			this.led.Name = "led";
 			this.led.ReadOnly = false;
