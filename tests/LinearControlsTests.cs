@@ -90,7 +90,7 @@ public class LinearControlsTests : IDisposable
     [Fact]
     public void LEDToggleFlipsItsValueAndLightsWhenOn()
     {
-        LEDToggle led = Show(new LEDToggle { Size = new Size(32, 32), Color = Color.Red, Value = false });
+        LEDToggle led = Show(new LEDToggle { Size = new Size(32, 32), Color = Color.Red });
         int dim = Color.FromArgb(153, 102, 102).ToArgb();
         Assert.Equal(dim, Drawn(led));
 
@@ -100,6 +100,14 @@ public class LinearControlsTests : IDisposable
         Click(led);
         Assert.False(led.Value);
         Assert.Equal(dim, Drawn(led));
+    }
+
+    [Fact]
+    public void ControlsAreDisposedWithTheirForm()
+    {
+        Control[] controls = { Show(new LEDButton()), Show(new LEDToggle()), Show(new LabelLEDButton()), Show(new LabelLEDToggle()) };
+        form.Dispose();
+        Assert.All(controls.Concat(controls[2].Controls.Cast<Control>()), control => Assert.True(control.IsDisposed));
     }
 
     [Fact]

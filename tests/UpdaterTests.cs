@@ -36,10 +36,10 @@ public class UpdaterTests : IDisposable
         Directory.Delete(work, true);
     }
 
-    void Serve(string version)
+    void Serve(string version, string classID = "AddressTranslatorTool")
     {
         File.WriteAllText(Path.Combine(work, "served/software/version/AddressTranslatorTool.txt"),
-            "AddressTranslatorTool, http://updates.vendor.example/software/AddressTranslatorToolSetup.exe, " + version);
+            classID + ", http://updates.vendor.example/software/AddressTranslatorToolSetup.exe, " + version);
         if (server != null)
             return;
         server = Process.Start("bash", Path.Combine(Root, "stubs/update-server.sh") + " " + Path.Combine(work, "served") + " " + port);
@@ -135,6 +135,8 @@ public class UpdaterTests : IDisposable
         Serve("not a version");
         Assert.Equal(-4, Run("", "search --sync --name \"Version Info file was invalid\" search --name ^Error$ sleep 1 key --window %1 space Return"));
         Assert.Equal(-4, Run("quikeval"));
+        Serve("1.3.0", "AnotherTool");
+        Assert.Equal(-4, Run("quiet nostatus"));
 
         Serve("1.3.0");
         File.Delete(Path.Combine(work, "app/AddressTranslatorTool.exe"));

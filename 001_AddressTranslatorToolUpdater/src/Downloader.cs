@@ -35,6 +35,12 @@ namespace AddressTranslatorToolUpdater
         {
             Downloader downloader = new Downloader(url, filename, message, caption);
             downloader.ShowDialog();
+            if (!downloader.IsDisposed) {
+                // closed by the user before the download finished
+                downloader.timer.Enabled = false;
+                downloader.webClient.CancelAsync();
+                throw new OperationCanceledException("The download was cancelled.");
+            }
             if (downloader.error != null) { throw downloader.error; }
         }
 

@@ -89,6 +89,7 @@ namespace AddressTranslatorToolUpdater {
             if( splits.Length < 3 ) throw new InvalidVersionInfoFileException();
 
             remoteClassID = splits[0].Trim();
+            if( remoteClassID != ClassID ) throw new InvalidVersionInfoFileException();
             remoteLocation = splits[1].Trim();
             try {
                 remoteVersion = new Version(splits[2].Trim());

@@ -586,7 +586,9 @@ namespace Linear.IO
             Flush();
 
             WriteString("i\n");
-            String id = ReadString(DefaultWriteTimeout).Substring(0, 48);
+            String id;
+            try { id = ReadString(DefaultWriteTimeout).Substring(0, 48); }
+            catch { closePort(); throw; }
             if (id.StartsWith(DC590ID_START) && id.Contains("DC590"))
                 return true;
 

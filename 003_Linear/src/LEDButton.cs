@@ -137,6 +137,7 @@ namespace Linear
 					shineBrush.Dispose();
 			}
 			isDisposed = true;
+			base.Dispose(disposing);
 		}
 
 		protected virtual Color getGradientColor(bool isEnabled)
@@ -235,7 +236,7 @@ namespace Linear
 				using (Pen focusPen = new Pen(Color.Black))
 				{
 					focusPen.DashStyle = DashStyle.Dot;
-					Rectangle focusRect = new Rectangle(e.ClipRectangle.Location, e.ClipRectangle.Size);
+					Rectangle focusRect = this.ClientRectangle;
 					focusRect.Inflate(-1, -1);
 					g.DrawRectangle(focusPen, focusRect);
 				}
@@ -261,6 +262,9 @@ namespace Linear
 			bezelRect = new Rectangle(1, 1, width, height);
 			ringRect = new RectangleF(1 + width * 0.125f, 1 + height * 0.125f, width * 0.75f, height * 0.75f);
 			shineRect = new RectangleF(1 + width * 0.35f, 1 + height * 0.275f, width * 0.375f, height * 0.375f);
+			bezelBrush?.Dispose();
+			ringPen?.Dispose();
+			shineBrush?.Dispose();
 			bezelBrush = new LinearGradientBrush(bezelRect, Color.DimGray, Color.FromArgb(255, 230, 230, 230), -45.0f);
 			using (LinearGradientBrush ringBrush = new LinearGradientBrush(bezelRect, Color.FromArgb(255, 230, 230, 230), Color.DimGray, -45.0f))
 				ringPen = new Pen(ringBrush, 2);

@@ -29,6 +29,7 @@ namespace Linear
 			int b = (color.B + 512) / 5;
 			AddColorValue(Color.FromArgb(r, g, b));
 			AddColorValue(color);
+			CurrentColorValue = val ? 1 : 0;
 		}
 
 		protected override Color getGradientColor(bool isEnabled)
@@ -48,7 +49,8 @@ namespace Linear
 
 		protected override void OnClick(EventArgs e)
 		{
-			Value = !val;
+			if (!ReadOnly)
+				Value = !val;
 			base.OnClick(e);
 		}
 

@@ -35,6 +35,7 @@ namespace Linear
 			if (disposing)
 				led.Dispose();
 			isDisposed = true;
+			base.Dispose(disposing);
 		}
 
 		public event EventHandler Click
