@@ -9,7 +9,7 @@ port=${UPDATE_SERVER_PORT:-18080}
 stubs/update-server.sh stubs/updates "$port" & server=$!
 until (exec 3<>"/dev/tcp/127.0.0.1/$port") 2>/dev/null; do sleep 0.1; done
 http_proxy=http://127.0.0.1:$port LD_LIBRARY_PATH=stubs/bin MONO_IOMAP=all \
-    mono 001_AddressTranslatorToolUpdater/bin/Debug/net48/AddressTranslatorToolUpdater.exe "$@"
+    mono AddressTranslatorToolUpdater/bin/Debug/net48/AddressTranslatorToolUpdater.exe "$@"
 code=$?
 kill "$server"
 echo "exit code: $((code > 127 ? code - 256 : code))"
