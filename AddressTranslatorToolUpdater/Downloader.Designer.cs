@@ -60,7 +60,7 @@ namespace AddressTranslatorToolUpdater
             this.statusLabel.TabIndex = 2;
             this.statusLabel.Text = "Detecting proxy settings...";
             // 
-            // Form1
+            // Downloader
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
@@ -68,9 +68,9 @@ namespace AddressTranslatorToolUpdater
             this.Controls.Add(this.statusLabel);
             this.Controls.Add(this.progressBar);
             this.Controls.Add(this.messageLabel);
-            this.Name = "Form1";
+            this.Name = "Downloader";
             this.Text = "Download";
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.Load += new System.EventHandler(this.Downloader_Load);
             this.ResumeLayout(false);
             this.PerformLayout();
         }

@@ -60,7 +60,7 @@ namespace AddressTranslatorToolUpdater
             return (flags & InternetConnectionState.INTERNET_CONNECTION_PROXY) != 0;
         } 
 
-        private void Form1_Load(object sender, EventArgs ea)
+        private void Downloader_Load(object sender, EventArgs ea)
         {
             progressBar.Maximum = 1000;
             Application.DoEvents();

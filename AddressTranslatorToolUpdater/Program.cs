@@ -84,11 +84,11 @@ namespace AddressTranslatorToolUpdater {
 	    
                 if (!noStatus || Properties.Settings.Default.ShowErrorDialog)
                 {
-                    ErrorDialog ed = new ErrorDialog();
-                    ed.Message = "An error occurred while trying to update the software: " + e.Message + "\nPlease contact support at " + SupportAddress + " for assistance.";
-                    ed.NoFutureMessages = !Properties.Settings.Default.ShowErrorDialog;
-                    ed.ShowDialog();
-                    Properties.Settings.Default.ShowErrorDialog = !ed.NoFutureMessages;
+                    ErrorDialog errorDialog = new ErrorDialog();
+                    errorDialog.Message = "An error occurred while trying to update the software: " + e.Message + "\nPlease contact support at " + SupportAddress + " for assistance.";
+                    errorDialog.NoFutureMessages = !Properties.Settings.Default.ShowErrorDialog;
+                    errorDialog.ShowDialog();
+                    Properties.Settings.Default.ShowErrorDialog = !errorDialog.NoFutureMessages;
                     Properties.Settings.Default.Save();
                 }
 

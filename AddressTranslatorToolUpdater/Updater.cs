@@ -62,14 +62,14 @@ namespace AddressTranslatorToolUpdater {
         private void getLocalVersion() {
 
             // get our path
-            string us = Assembly.GetExecutingAssembly().Location;
-            us = Path.GetDirectoryName(us);
-            us += @"\AddressTranslatorTool.exe";
-            FileVersionInfo a;
+            string toolPath = Assembly.GetExecutingAssembly().Location;
+            toolPath = Path.GetDirectoryName(toolPath);
+            toolPath += @"\AddressTranslatorTool.exe";
+            FileVersionInfo toolVersionInfo;
             try {
-                a = FileVersionInfo.GetVersionInfo(us);
-            } catch { throw new AssemblyVersionFailedException(us); }
-            localVersion = new Version(a.ProductMajorPart, a.ProductMinorPart, a.ProductBuildPart);
+                toolVersionInfo = FileVersionInfo.GetVersionInfo(toolPath);
+            } catch { throw new AssemblyVersionFailedException(toolPath); }
+            localVersion = new Version(toolVersionInfo.ProductMajorPart, toolVersionInfo.ProductMinorPart, toolVersionInfo.ProductBuildPart);
         }
 
         private void getRemoteInfo() {
@@ -82,10 +82,10 @@ namespace AddressTranslatorToolUpdater {
             } catch {
                 throw new DownloadFailedException(URL);
             }
-            string xd = File.ReadAllText(tempFile);
+            string versionInfo = File.ReadAllText(tempFile);
             File.Delete(tempFile);
 
-            string[] splits = xd.Split(',');
+            string[] splits = versionInfo.Split(',');
             if( splits.Length < 3 ) throw new InvalidVersionInfoFileException();
 
             remoteClassID = splits[0].Trim();
