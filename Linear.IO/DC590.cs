@@ -17,6 +17,7 @@ namespace Linear.IO
         private const string DC590ID_START = "USBSPI,PIC";
         private const int DefaultReadTimeout = 100;
         private const int DefaultWriteTimeout = 50;
+        private const int IdReplyLength = 50;
 
         public static string[] GetPortNames()
         {
@@ -146,7 +147,7 @@ namespace Linear.IO
         public string GetDemoBoardIdString()
         {
             WriteString("I");
-            string id = ReadString(DefaultWriteTimeout).Substring(0, 48);
+            string id = ReadString(IdReplyLength).Substring(0, 48);
             Flush();
             return id;
         }
@@ -587,7 +588,7 @@ namespace Linear.IO
 
             WriteString("i\n");
             String id;
-            try { id = ReadString(DefaultWriteTimeout).Substring(0, 48); }
+            try { id = ReadString(IdReplyLength).Substring(0, 48); }
             catch { closePort(); throw; }
             if (id.StartsWith(DC590ID_START) && id.Contains("DC590"))
                 return true;
