@@ -65,7 +65,7 @@ namespace Linear.IO
             UInt32[] dataInts = new UInt32[data.Length / 4];
             for (int i = 0; i < data.Length / 4; ++i)
             {
-                dataInts[i] = (UInt32)((UInt32)data[i * 4] << 24);
+                dataInts[i] = (UInt32)data[i * 4] << 24;
                 dataInts[i] |= (UInt32)data[i * 4 + 1] << 16;
                 dataInts[i] |= (UInt32)data[i * 4 + 2] << 8;
                 dataInts[i] |= data[i * 4 + 3];
