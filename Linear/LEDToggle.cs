@@ -34,7 +34,7 @@ namespace Linear
 
 		protected override Color getGradientColor(bool isEnabled)
 		{
-			return !isEnabled || !val ? Color.White : Color.White;
+			return Color.White;
 		}
 
 		public bool Value 
